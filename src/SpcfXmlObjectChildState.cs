@@ -31,11 +31,12 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 				}
 
 				// If the parent's property already holds an instance, that instance is filled in
-				// place and is not reassigned at the end.
+				// place and is not reassigned at the end, unless an object already registered
+				// under the objRef took its place.
 				object existingObject = this.ExistingPropertyObject;
 				if(existingObject != null){
 					this.ExistingObject = existingObject;
-					usedExistingObject = true;
+					usedExistingObject = (this.Object == existingObject);
 				}else{
 					this.CreateObject(annotation);
 				}

@@ -242,14 +242,10 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 			// Empty array?
 			if (firstTime == false) {
 				// Add a dummy empty element.
-				if (property.PropertyType.IsAbstract()) {
-					// For an empty or all-null collection, the element is opened here without a
-					// generic parameter, so the trailing WriteEndElement still has an element to
-					// close.
-					WriteStartElementWithNamespaceTypeInfo(writer, classType, null, property.Name, atRoot);
-				} else {
-					writer.WriteStartElement(SpcfXmlBinderUtilitiesNT.EncodeName(property.Name));
-				}
+				// For an empty or all-null collection, the element is opened here without a
+				// generic parameter, so the trailing WriteEndElement still has an element to
+				// close; its namespace type info names the collection for the reader.
+				WriteStartElementWithNamespaceTypeInfo(writer, classType, null, property.Name, atRoot);
 			}
 
 			writer.WriteEndElement();
