@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Intuit.Spc.Foundations.Portability.Collections {
 
@@ -39,11 +40,8 @@ namespace Intuit.Spc.Foundations.Portability.Collections {
 
 		public virtual ISpcfIterator<SpcfKeyValuePair<K, V>> Iterator {
 			get {
-				List<SpcfKeyValuePair<K, V>> pairs = new List<SpcfKeyValuePair<K, V>>();
-				foreach (KeyValuePair<K, V> entry in mItems) {
-					pairs.Add(new SpcfKeyValuePair<K, V>(entry.Key, entry.Value));
-				}
-				return new SpcfEnumeratorIterator<SpcfKeyValuePair<K, V>>(pairs.GetEnumerator());
+				// Pairs are made as the iterator reaches them, so a search that stops early copies nothing more.
+				return new SpcfEnumeratorIterator<SpcfKeyValuePair<K, V>>(mItems.Select(entry => new SpcfKeyValuePair<K, V>(entry.Key, entry.Value)).GetEnumerator());
 			}
 		}
 	}

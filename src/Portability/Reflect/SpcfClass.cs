@@ -144,21 +144,15 @@ namespace Intuit.Spc.Foundations.Portability.Reflect {
 		}
 
 		public virtual bool HasAncestorPropertyWithPrivateAccessor(string name) {
-			foreach (SpcfProperty property in AncestorPropertiesWithPrivateAccessor) {
-				if (property.Name == name) {
-					return true;
-				}
-			}
-			return false;
+			return FindAncestorProperty(name) != null;
 		}
 
 		public virtual SpcfProperty GetAncestorPropertyWithPrivateAccessor(string name) {
-			foreach (SpcfProperty property in AncestorPropertiesWithPrivateAccessor) {
-				if (property.Name == name) {
-					return property;
-				}
+			SpcfProperty property = FindAncestorProperty(name);
+			if (property == null) {
+				throw new SpcfClassNoSuchMethodException("No ancestor property " + name + " in " + FullName);
 			}
-			throw new SpcfClassNoSuchMethodException("No ancestor property " + name + " in " + FullName);
+			return property;
 		}
 
 		/// <summary>
@@ -185,6 +179,16 @@ namespace Intuit.Spc.Foundations.Portability.Reflect {
 
 		private static bool IsPrivate(MethodInfo accessor) {
 			return accessor != null && accessor.IsPrivate;
+		}
+
+		// The nearest ancestor property with a private accessor of that name, or null.
+		private SpcfProperty FindAncestorProperty(string name) {
+			foreach (SpcfProperty property in AncestorPropertiesWithPrivateAccessor) {
+				if (property.Name == name) {
+					return property;
+				}
+			}
+			return null;
 		}
 
 		private SpcfMethod Found(MethodInfo method, string name) {

@@ -35,15 +35,9 @@ namespace Intuit.Spc.Foundations.Primary.Serialization {
 			if (!named.IsVisible && named.BaseType != null && named.BaseType.IsAbstract) {
 				named = named.BaseType;
 			}
-			if (genericParameters == null) {
-				SpcfArrayList<SpcfClass> own = GetGenericParametersFromClass(type);
-				genericParameters = new SpcfClass[own.Size];
-				for (int i = 0; i < genericParameters.Length; i++) {
-					genericParameters[i] = own.GetItem(i);
-				}
-			}
+			IEnumerable<SpcfClass> given = genericParameters ?? (IEnumerable<SpcfClass>) GetGenericParametersFromClass(type);
 			List<Type> parameters = new List<Type>();
-			foreach (SpcfClass parameter in genericParameters) {
+			foreach (SpcfClass parameter in given) {
 				parameters.Add(parameter.EncapsulatedType);
 			}
 			return new SpcfXmlNamespace(ClassPrefix, ClassUriScheme + NameOf(named, parameters.ToArray()));
