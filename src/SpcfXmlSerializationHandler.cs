@@ -27,6 +27,9 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 		// Table to hold references to serialized objects.
 		private SpcfObjectResolver        mDefaultResolver    = new SpcfObjectResolver();
 
+		// ISpcfResolver handed to each document's table.
+		private ISpcfResolver             mClientResolver     = null;
+
 		// No-arg SpcfXmlSerializationHandler constructor.
 		public SpcfXmlSerializationHandler()
 			: base()
@@ -41,6 +44,10 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 			mLinkResolver           = linkResolver;
 			mLinkRoot               = linkRoot;
 			mNamespaceResolver      = namespaceResolver;
+			// Each document declares xlink and writes its objects in full again.
+			mxLinkNamespaceWritten  = false;
+			mDefaultResolver        = new SpcfObjectResolver();
+			mDefaultResolver.ClientResolver = mClientResolver;
 			// The root element is always written with namespace type info, because the reader
 			// resolves the root class from the element's namespace URI.
 			SerializeImpl(writer, obj, SpcfClass.CreateInstance(obj.GetType()), null, true);
@@ -51,6 +58,10 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 		{
 			// This overload leaves the link resolver as it was, so no xlink:href is written unless
 			// the other overload set one earlier.
+			// Each document declares xlink and writes its objects in full again.
+			mxLinkNamespaceWritten          = false;
+			mClientResolver                 = resolver;
+			mDefaultResolver                = new SpcfObjectResolver();
 			mDefaultResolver.ClientResolver = resolver;
 			mNamespaceResolver              = namespaceResolver;
 			SerializeImpl(writer, obj, SpcfClass.CreateInstance(obj.GetType()), null, true);
@@ -209,17 +220,17 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 
 				// Serialize.
 				if (elementObj != null) {
+					// Get the element type. Each item is written with its own class.
+					elementType = SpcfClass.CreateInstance(elementObj.GetType());
+					isPrimitive = SpcfXmlBinderUtilities.IsPrimitive(elementType);
+					primName    = null;
+					if (isPrimitive) {
+						primName = SpcfXmlBinderUtilities.GetPrimitiveName(elementType);
+					}
 					// This logic is here because in the generic parmeter to the class
 					// we must specify the element type at the time we create the outer
-					// class. Hence we need the type for the first item only.
+					// class. Hence the first item's type names the element type.
 					if (firstTime == false) {
-						// Get the element type.
-						elementType = SpcfClass.CreateInstance(elementObj.GetType());
-						isPrimitive = SpcfXmlBinderUtilities.IsPrimitive(elementType);
-						primName    = null;
-						if (isPrimitive) {
-							primName = SpcfXmlBinderUtilities.GetPrimitiveName(elementType);
-						}
 						// The collection element is opened lazily, after the first non-null entry,
 						// because the namespace resolution needs the element type as a generic
 						// parameter.

@@ -83,6 +83,15 @@ namespace SpcfXmlBinderTests {
 			Binder.Serialize(new SpcfXmlWriter(text), root, links, true);
 			Assert.DoesNotContain("<Other", text.ToString());
 			Assert.Same(root, Binder.Deserialize(Reader(text.ToString()), links));
+
+			// A handler used again writes the next document whole, with its own xlink declaration.
+			SpcfXmlSerializationHandler handler = new SpcfXmlSerializationHandler();
+			handler.Serialize(new SpcfXmlWriter(new StringWriter()), root, links, false, SpcfXmlDefaultNamespaceResolver.CreateInstance());
+			text = new StringWriter();
+			handler.Serialize(new SpcfXmlWriter(text), root, links, false, SpcfXmlDefaultNamespaceResolver.CreateInstance());
+			read = (Holder) Binder.Deserialize(Reader(text.ToString()), links);
+			Assert.Same(remote, read.Nested);
+			Assert.Equal("local", read.Other.Name);
 		}
 
 		[Fact]

@@ -91,6 +91,10 @@ namespace SpcfXmlBinderTests {
 				Assert.Equal(new string[] { "x", "y" }, read.Names);
 				Assert.Empty(read.Empty);
 			}
+
+			// Each item of a collection is written with its own class.
+			string mixed = Write(new Sequences { Entities = new List<Entity> { new Entity(), new Customer { Name = "Ann" } } });
+			Assert.Contains("<Name>Ann</Name>", mixed);
 		}
 
 		[Fact]

@@ -65,6 +65,7 @@ namespace SpcfXmlBinderTests {
 		public IList<string> Tags { get; set; }
 		public SpcfArrayList<string> Names { get; set; }
 		public List<string> Empty { get; set; }
+		public List<Entity> Entities { get; set; }
 	}
 
 	public class Entity {
