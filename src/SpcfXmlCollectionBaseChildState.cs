@@ -17,10 +17,10 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization {
 	/// </summary>
 	public abstract class SpcfXmlCollectionBaseChildState : SpcfXmlNodeState {
 		private SpcfArrayList<System.Object> mListOfObjects;
-		private SpcfProperty mPropertyType;
+		private SpcfProperty mProperty;
 		
-		public SpcfXmlCollectionBaseChildState(String name, System.Object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty propertyType, String parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, parent, context, parentUri, parentAttributes) {
-			mPropertyType = propertyType;
+		public SpcfXmlCollectionBaseChildState(String name, System.Object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty property, String parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, parent, context, parentUri, parentAttributes) {
+			mProperty = property;
 			// The list starts empty; a collection element with no children yields an empty
 			// collection or a zero-length array.
 			mListOfObjects = SpcfArrayList<Object>.CreateInstance<Object>();
@@ -34,7 +34,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization {
 			get {
 				// Reads the optional SpcfXmlBinderResolve annotation from the property; null means
 				// no annotation, and children must allow a null resolve.
-				SpcfAnnotation annot = mPropertyType.GetAnnotation(typeof(SpcfXmlBinderResolve));
+				SpcfAnnotation annot = mProperty.GetAnnotation(typeof(SpcfXmlBinderResolve));
 				SpcfXmlBinderResolve resolve = null;
 				if (annot != null) {
 					resolve = (SpcfXmlBinderResolve) annot.EncapsulatedAnnotation;
@@ -44,7 +44,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization {
 		}
 		
 		protected virtual SpcfProperty Property {
-			get { return mPropertyType; }
+			get { return mProperty; }
 		}
 
 		protected virtual SpcfArrayList<Object> ListOfObjects {

@@ -18,7 +18,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization {
 		internal SpcfClass mCollectionType;		
 		internal SpcfClass mElementType;
 		
-		public SpcfXmlCollectionChildState(String name, System.Object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty propertyType, String parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, parent, context, propertyType, parentUri, parentAttributes) {
+		public SpcfXmlCollectionChildState(String name, System.Object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty property, String parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, parent, context, property, parentUri, parentAttributes) {
 			// An element carrying a link href holds no inline type information, so the types are
 			// only parsed for inline content and stay null otherwise.
 			if (!HasLinkHref()) {

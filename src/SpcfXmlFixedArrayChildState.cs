@@ -12,7 +12,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization {
 	
 	public class SpcfXmlFixedArrayChildState : SpcfXmlCollectionBaseChildState {
 				
-		public SpcfXmlFixedArrayChildState(String name, Object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty propertyType, String parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, parent, context, propertyType, parentUri, parentAttributes) {
+		public SpcfXmlFixedArrayChildState(String name, Object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty property, String parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, parent, context, property, parentUri, parentAttributes) {
 		}
 		
 		public override void HandleBegin(String uri, String name, String qName, SpcfList<SpcfXmlAttribute> attributes) {

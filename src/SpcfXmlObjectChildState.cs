@@ -16,16 +16,16 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 	/// skip object creation here because the object is resolved at element end.
 	/// </summary>
 	public class SpcfXmlObjectChildState : SpcfXmlObjectNodeState{
-		private SpcfProperty mPropertyType = null;
+		private SpcfProperty mProperty = null;
 		private bool usedExistingObject = false;
 
-		public SpcfXmlObjectChildState(string name, object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty propertyType, string parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, propertyType.PropertyType, parent, context, parentUri, parentAttributes){
-			this.mPropertyType = propertyType;
+		public SpcfXmlObjectChildState(string name, object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty property, string parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) : base(name, obj, property.PropertyType, parent, context, parentUri, parentAttributes){
+			this.mProperty = property;
 
 			if(!this.HasLinkHref()){
 
 				SpcfXmlBinderResolve annotation = null;
-				SpcfAnnotation uAnnotation = propertyType.GetAnnotation(typeof(SpcfXmlBinderResolve));
+				SpcfAnnotation uAnnotation = property.GetAnnotation(typeof(SpcfXmlBinderResolve));
 				if(uAnnotation != null){
 					annotation = (SpcfXmlBinderResolve)uAnnotation.EncapsulatedAnnotation;
 				}
@@ -75,7 +75,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 
 		private void SetExistingPropertyObject(object o, string uri, string name, string qName){
 			try{
-				this.mPropertyType.SetValue(this.Parent.Object, o);
+				this.mProperty.SetValue(this.Parent.Object, o);
 			}catch(Exception e){
 				string parentType = "[null]";
 				if(this.Parent != null && this.Parent.Object != null){
@@ -87,7 +87,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 					SpcfClass valClass = SpcfClass.CreateInstance(o.GetType());
 					valType = valClass.FullName;
 				}
-				throw new SpcfXmlBinderException("Failed to set value for XML element [uri: " + uri + " name: " + name + " qName: " + qName + "] for: " + parentType + "." + this.mPropertyType.Name + "= " + valType, e);
+				throw new SpcfXmlBinderException("Failed to set value for XML element [uri: " + uri + " name: " + name + " qName: " + qName + "] for: " + parentType + "." + this.mProperty.Name + "= " + valType, e);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 			get{
 				object existingPropertyObject = null;
 				try{
-					existingPropertyObject = this.mPropertyType.GetValue(this.Parent.Object, (object[])null);
+					existingPropertyObject = this.mProperty.GetValue(this.Parent.Object, (object[])null);
 				}catch(Exception e){
 					string parentType = "[null]";
 					if(this.Parent != null && this.Parent.Object != null){
@@ -109,7 +109,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 						SpcfClass valClass = SpcfClass.CreateInstance(existingPropertyObject.GetType());
 						valType = valClass.FullName;
 					}
-					throw new SpcfXmlBinderException("Exception throw attempting to check property for an existing value for: " + parentType + "." + this.mPropertyType.Name + "= " + valType, e);
+					throw new SpcfXmlBinderException("Exception throw attempting to check property for an existing value for: " + parentType + "." + this.mProperty.Name + "= " + valType, e);
 				}
 				return existingPropertyObject;
 			}

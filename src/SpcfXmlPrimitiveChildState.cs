@@ -10,12 +10,12 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
     /// </summary>
     public class SpcfXmlPrimitiveChildState : SpcfXmlNodeState
     {
-        private SpcfProperty propertyType;
+        private SpcfProperty property;
 
-        public SpcfXmlPrimitiveChildState(string name, object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty propertyType, string parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) 
+        public SpcfXmlPrimitiveChildState(string name, object obj, SpcfXmlNodeState parent, ISpcfDeserializeContext context, SpcfProperty property, string parentUri, SpcfList<SpcfXmlAttribute> parentAttributes) 
             : base(name, obj, parent, context, parentUri, parentAttributes)
         {
-            this.propertyType = propertyType;
+            this.property = property;
         }
 
         public  override void HandleContent(string content)
@@ -23,7 +23,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
             try
             {
                 // The text is converted to the property's declared type before assignment.
-                propertyType.SetValue(Object, SpcfXmlConvert.ConvertStringTo(propertyType.PropertyType, content));
+                property.SetValue(Object, SpcfXmlConvert.ConvertStringTo(property.PropertyType, content));
 
             }
             catch (System.Exception ex)
