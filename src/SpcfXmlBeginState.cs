@@ -27,7 +27,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 				if (uri == null || uri.Length == 0) {
 					throw new SpcfXmlBinderException("Cannot deserialize. No namepace type info specified.");
 				}
-				mClassType = Context.NamespaceResolver.Resolve(new SpcfXmlNamespace("", uri));;
+				mClassType = Context.NamespaceResolver.Resolve(new SpcfXmlNamespace("", uri));
 			}
 
 			// Next state.

@@ -95,7 +95,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 			get{
 				object existingPropertyObject = null;
 				try{
-					existingPropertyObject = this.mProperty.GetValue(this.Parent.Object, (object[])null);
+					existingPropertyObject = this.mProperty.GetValue(this.Parent.Object, null);
 				}catch(Exception e){
 					string parentType = "[null]";
 					if(this.Parent != null && this.Parent.Object != null){

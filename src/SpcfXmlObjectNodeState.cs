@@ -70,27 +70,27 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization{
 		/// reference, a new object is created. If there is no resolver, Object becomes null.
 		/// </summary>
 		public virtual void CreateObject(SpcfXmlBinderResolve annotation){
-			object createdObjet = null;
+			object createdObject = null;
 			if(this.mResolver != null){
 				if(this.mIdentityResolveRef != null){
-					createdObjet = this.mResolver.ResolveIdentity(this.mIdentityResolveRef, this.mClassType, annotation);
+					createdObject = this.mResolver.ResolveIdentity(this.mIdentityResolveRef, this.mClassType, annotation);
 				}else if(this.mIdentityRef != null){
 					if(this.mResolver.IdentityHasObject(this.mIdentityRef)){
 
-						createdObjet = this.mResolver.GetObjectFromIdentity(this.mIdentityRef, this.mClassType);
+						createdObject = this.mResolver.GetObjectFromIdentity(this.mIdentityRef, this.mClassType);
 
 					}else{
 
 						SpcfClass classType = this.SetAndGetActualClassType();
-						createdObjet = SpcfXmlBinderUtilities.CreateObject(classType);
-						this.mResolver.AddIdentity(this.mIdentityRef, createdObjet);
+						createdObject = SpcfXmlBinderUtilities.CreateObject(classType);
+						this.mResolver.AddIdentity(this.mIdentityRef, createdObject);
 					}
 				}else{
 					SpcfClass classType = this.SetAndGetActualClassType();
-					createdObjet = SpcfXmlBinderUtilities.CreateObject(classType);
+					createdObject = SpcfXmlBinderUtilities.CreateObject(classType);
 				}
 			}
-			this.Object = createdObjet;
+			this.Object = createdObject;
 		}
 
 		/// <summary>

@@ -180,11 +180,11 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Serialization
 			WriteStartElementWithNamespaceTypeInfo(writer, classType, null, classType.SimpleName, atRoot);
 		}
 
-		private void WriteStartElementWithNamespaceTypeInfo(SpcfXmlWriter writer, SpcfClass classType, SpcfClass[] genericParmeters, string elementName, bool atRoot)
+		private void WriteStartElementWithNamespaceTypeInfo(SpcfXmlWriter writer, SpcfClass classType, SpcfClass[] genericParameters, string elementName, bool atRoot)
 		{
 			SpcfXmlNamespace type = null;
 			try {
-				type = mNamespaceResolver.Resolve(classType, genericParmeters);
+				type = mNamespaceResolver.Resolve(classType, genericParameters);
 			} catch (Exception e) {
 				throw new SpcfXmlBinderException("Unexpected failure resolving class to namespace for type: " + classType.FullName, e);
 			}
